@@ -20,10 +20,7 @@ namespace WelriRen
 			// Any exception ends the helper silently, so the upgrade continues either way.
 			try
 			{
-				if (System.Environment.OSVersion.Platform == PlatformID.Win32NT)
-					RenameRegistryKey();
-				else
-					RenameRegistryKey();
+				RenameRegistryKey();
 			}catch(Exception){}
 		}
 
