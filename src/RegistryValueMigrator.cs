@@ -73,22 +73,18 @@ namespace WelriRen
 
 		private static bool WriteTempValue()
 		{
-			bool ret = false;
-
 			// CreateSubKey also opens an existing key, so a rerun overwrites both values.
 			RegistryKey rk = Registry.CurrentUser.CreateSubKey(_TEMPPATH);
 
 			if (rk == null)
 				return false;
-			else
-				ret = true;
 
 			rk.SetValue(Key_Popup, notifyValue);
 			rk.SetValue(Key_TopMost, ForwordValue);
 
 			rk.Close();
 
-			return ret;
+			return true;
 		}
 		
 		private static bool GetIntToReg(string path, string entry, ref Int32 intvalue)
